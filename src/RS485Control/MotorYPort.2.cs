@@ -1,0 +1,80 @@
+using System;
+using System.IO.Ports;
+using Microsoft.Extensions.Logging;
+using LANVAFEN.Service.Common.Logging;
+using LANVAFEN.Service.Model.Control;
+using LANVAFEN.Service.ServerClient.Interface;
+using LANVAFEN.Service.Common.Extend;
+using LANVAFEN.Service.Common.ReadXML;
+
+namespace LANVAFEN.Service.ServerClient.RS485Control
+{
+    /// <summary>
+    /// Serial port driver for the Y axis, built the same way as MotorXPort but with its own
+    /// constants.
+    /// </summary>
+    public class MotorYPort : TempController.SerialPortImp, PortControlImp
+    {
+        double speedY = 0;
+        public MotorYPort(ReadConfigUtil config) : base(config) {
+            // Takes the Speed of the last "MotorY" entry in the config; with no match speedY stays
+            // 0.
+            config.GetSpeed.ForEach(item => {
+                if (item.NodeName == "MotorY")
+                    speedY = item.Speed;
+            });
+        }
+        private static readonly ILogger logger = LogFactory.BuildLogger(typeof(MotorYPort));
+
+        public object Read(PortArgs args)
+        {
+            return args.ReadWay switch
+            {
+                "OriginalPosition" => ReadOriginalPosition(args.NodeId),
+                _ => JudgeStorage(args.NodeId)
+            };
+        }
+
+        /// <summary>
+        /// True when character 7 of the status reply is '0', where X reads character 6; null or
+        /// empty gives false.
+        /// </summary>
+        private bool ReadOriginalPosition(byte NodeId)
+        {
+            char[] res = JudgeStorage(NodeId);
+           
+            if (res == null || res.Length==0)
+                return false;
+            else
+                return res[7].Equals('0');
+        }
+
+        public bool Write(PortArgs args)
+        {
+            // An unlisted WriteWay throws ArgumentNullException rather than returning false.
+            bool flag = args.WriteWay switch
+            {
+                WriteWay.Move => yMove(args),
+                WriteWay.MotorGoBack => yMotorGoBack(args),
+                WriteWay.MotorStop => MotorStop(args.NodeId),
+                WriteWay.MotorSpeed => MotorSpeed(args.NodeId, args.Distance),
+                WriteWay.MotorAcSpeed => MotorAcSpeed(args.NodeId, args.Distance),
+                WriteWay.MotorDeSpeed => MotorDeSpeed(args.NodeId, args.Distance),
+                _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
+            };
+            return flag;
+        }
+        private bool yMove(PortArgs args)
+        {
+            bool flag = true;
+            flag = flag && Move(args.NodeId, args.Distance, 50, speedY);
+            return flag;
+        }
+        private bool yMotorGoBack(PortArgs args)
+        {
+
+            // 8 is the Y axis argument to MotorGoBack.
+            return true && MotorGoBack(args.NodeId, 8);
+        }
+    }
+}

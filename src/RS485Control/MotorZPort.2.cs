@@ -1,0 +1,97 @@
+using Microsoft.Extensions.Logging;
+using System;
+using System.IO.Ports;
+using System.Threading;
+using LANVAFEN.Service.Common.Logging;
+using LANVAFEN.Service.Common.Extend;
+using LANVAFEN.Service.Model.Control;
+using LANVAFEN.Service.ServerClient.Interface;
+using LANVAFEN.Service.Common.ReadXML;
+
+namespace LANVAFEN.Service.ServerClient.RS485Control
+{
+    /// <summary>
+    /// Serial port driver for the Z axis; a Z move first waits for nodes 1 and 2 to report done.
+    /// </summary>
+    public class MotorZPort : TempController.SerialPortImp, PortControlImp
+    {
+        double speedZ = 0;
+        public MotorZPort(ReadConfigUtil config) : base(config)
+        {
+            // Takes the Speed of the last "MotorZ" entry in the config; with no match speedZ stays
+            // 0.
+            config.GetSpeed.ForEach(item => {
+                if (item.NodeName == "MotorZ")
+                    speedZ = item.Speed;
+            });
+        }
+        private static readonly ILogger logger = LogFactory.BuildLogger(typeof(MotorZPort));
+
+        public object Read(PortArgs args)
+        {
+            return  args.ReadWay switch
+            {
+                "OriginalPosition" => GetOriginalPosition(args),
+                _ =>  JudgeStorage(args.NodeId)
+            };
+        }
+        /// <summary>
+        /// True when character 2 of the status reply is '0'; null or empty gives false.
+        /// </summary>
+        public object GetOriginalPosition(PortArgs args)
+        {
+            char[] res = JudgeStorage(args.NodeId);
+            if (res == null || res.Length == 0)
+                return false;
+            else
+                return res[2].Equals('0');
+        }
+        public bool Write(PortArgs args)
+        {
+            long distace = args.Distance;
+            bool flag = args.WriteWay switch
+            {
+                WriteWay.Move => zmove(args),
+                WriteWay.MotorGoBack => MotorGoBack(args.NodeId, 3),
+                WriteWay.MotorStop => MotorStop(args.NodeId),
+                WriteWay.MotorSpeed => MotorSpeed(args.NodeId, args.Distance),
+                WriteWay.MotorAcSpeed => MotorAcSpeed(args.NodeId, args.Distance),
+                WriteWay.MotorDeSpeed => MotorDeSpeed(args.NodeId, args.Distance),
+                _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
+            };
+           return flag;
+        }
+
+        /// <summary>
+        /// Z moves only after nodes 1 and 2 are polled in turn until each answers "0009\r" or
+        /// "0209\r".
+        /// </summary>
+        private bool zmove(PortArgs args)
+        {
+            string aa = "";
+            // Polls every 300 ms with no timeout, so an axis that never answers with those codes
+            // blocks here.
+            while (aa != "0009\r" && aa != "0209\r")
+            {
+                string sx = JudgeXYZMove(1);
+                // An empty reply ends the wait and cancels the move by returning false.
+                if (sx.Equals(""))
+                    return false;
+                aa = sx;
+                Thread.Sleep(300);
+            }
+            aa = "";
+            while (aa != "0009\r" && aa != "0209\r")
+            {
+                string sx = JudgeXYZMove(2);
+                if (sx.Equals(""))
+                    return false;
+                aa = sx;
+                Thread.Sleep(300);
+            }
+            // The move starts only after both waits end, with the same 50 constant the Y axis
+            // uses.
+            return Move(args.NodeId, args.Distance, 50, speedZ);
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using Microsoft.Extensions.Logging;
+using System;
+using System.IO.Ports;
+using System.Threading;
+using LANVAFEN.Service.Common.Logging;
+using LANVAFEN.Service.Common.Extend;
+using LANVAFEN.Service.Model.Control;
+using LANVAFEN.Service.ServerClient.Interface;
+using LANVAFEN.Service.Common.ReadXML;
+using RJCP.IO.Ports;
+
+namespace LANVAFEN.Service.ServerClient.RS485Control
+{
+    /// <summary>
+    /// Switches the immobilised serum stirrer only once node 4 reports done.
+    /// </summary>
+    public class TimerPort : TempController.SerialPortImp, PortControlImp
+    {
+        public TimerPort(ReadConfigUtil config) : base(config)
+        {
+        }
+
+        private static readonly ILogger logger = LogFactory.BuildLogger(typeof(TimerPort));
+        public object Read(PortArgs args)
+        {
+            object res = null;
+            switch (args.ReadWay)
+            {
+                case "Judge":
+                    // Null when there is no reply; otherwise true when character 7 is '0'.
+                    res = JudgeStorage(args.NodeId)?[7].Equals('0');
+                    break;
+            }
+            // Any ReadWay other than "Judge" returns null.
+            return res;
+        }
+        public bool Write(PortArgs args)
+        {
+            var op = args.WriteWay switch
+            {
+                WriteWay.ImmobSerumStirOpen => "L",
+                WriteWay.ImmobSerumStirClose => "H",
+                _ => throw new ArgumentNullException()
+            };
+
+            return zMotorStorage(args, op);
+        }
+
+        /// <summary>
+        /// Polls node 4 every 300 ms, with no timeout, until it answers "0009\r" or "0209\r"; an
+        /// empty reply returns false.
+        /// </summary>
+        private bool zMotorStorage(PortArgs args, string op)
+        {
+            string aa = "";
+            while (aa != "0009\r" && aa != "0209\r")
+            {
+                string sx = JudgeXYZMove(4);
+                if (sx.Equals(""))
+                    return false;
+                aa = sx;
+                Thread.Sleep(300);
+            }
+            // Output 4 is switched only after the wait ends.
+            return MotorStorage(args.NodeId, 4, op);
+        }
+    }
+}
