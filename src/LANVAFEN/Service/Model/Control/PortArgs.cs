@@ -25,6 +25,41 @@ namespace LANVAFEN.Service.Model.Control
         /// 其它关联内容
         /// </summary>
         public string AttachData { get; set; }
+
+        /// <summary>
+        /// 节点地址，OptClient按TypeName从配置取得
+        /// </summary>
+        public byte NodeId { get; set; }
+
+        /// <summary>
+        /// 模块名称，如 MotorX
+        /// </summary>
+        public string TypeName { get; set; }
+
+        /// <summary>
+        /// 写操作方式
+        /// </summary>
+        public WriteWay WriteWay { get; set; }
+
+        /// <summary>
+        /// 读操作方式
+        /// </summary>
+        public string ReadWay { get; set; }
+
+        /// <summary>
+        /// 距离，或速度、设定值
+        /// </summary>
+        public long Distance { get; set; }
+
+        /// <summary>
+        /// 附加参数：PID、R1~R24、输出点位
+        /// </summary>
+        public object Reserve { get; set; }
+
+        /// <summary>
+        /// 手动或自动："Manual" 或 "Auto"
+        /// </summary>
+        public string ManualOrAuto { get; set; }
     }
 
     /// <summary>
