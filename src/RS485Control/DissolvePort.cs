@@ -82,22 +82,6 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         }
 
         /// <summary>
-        /// 移动并按距离等待
-        /// </summary>
-        /// <param name="nodeId"></param>
-        /// <param name="distance"></param>
-        /// <param name="Speed"></param>
-        /// <returns></returns>
-        public bool Move(byte nodeId, long distance, double Speed)
-        {
-            MotorMove(new object[] { nodeId, distance });
-            // Integer division drops the remainder, so 39999 counts as 1.
-            long steps = Math.Abs(distance) / 20000L;
-            Thread.Sleep((int)(steps * 300L * Speed + 500d));
-            return true;
-        }
-
-        /// <summary>
         /// In Auto mode it shakes back and forth three times by ±2000×DissolveMoveDistance, pausing
         /// 800 ms after each stroke. After the last stroke it waits CoolingPipeWatingTime×15000 ms,
         /// and only then homes with mode 4.

@@ -13,7 +13,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
     /// Serial port driver for the X axis; motion and status commands come from the SerialPortImp
     /// base.
     /// </summary>
-    public class MotorXPort : TempController.SerialPortImp, PortControlImp
+    public partial class MotorXPort : TempController.SerialPortImp, PortControlImp
     {
         double speedX = 0;
         public MotorXPort(ReadConfigUtil config) : base(config)
@@ -61,6 +61,8 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
                 WriteWay.MotorSpeed => MotorSpeed(args.NodeId, args.Distance),
                 WriteWay.MotorAcSpeed => MotorAcSpeed(args.NodeId, args.Distance),
                 WriteWay.MotorDeSpeed => MotorDeSpeed(args.NodeId, args.Distance),
+                WriteWay.InReset => MotorStorage(args.NodeId, 3, "L"),//X回，原点
+                WriteWay.Move1 => MotorStorage(args.NodeId, 3, "H"),//X往前，位置
                 _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
             };
             return flag;

@@ -13,7 +13,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
     /// Serial port driver for the Y axis, built the same way as MotorXPort but with its own
     /// constants.
     /// </summary>
-    public class MotorYPort : TempController.SerialPortImp, PortControlImp
+    public partial class MotorYPort : TempController.SerialPortImp, PortControlImp
     {
         double speedY = 0;
         public MotorYPort(ReadConfigUtil config) : base(config) {
@@ -60,6 +60,8 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
                 WriteWay.MotorSpeed => MotorSpeed(args.NodeId, args.Distance),
                 WriteWay.MotorAcSpeed => MotorAcSpeed(args.NodeId, args.Distance),
                 WriteWay.MotorDeSpeed => MotorDeSpeed(args.NodeId, args.Distance),
+                WriteWay.InReset => MotorStorage(args.NodeId, 1, "L"),//Y回，原点
+                WriteWay.Move1 => MotorStorage(args.NodeId, 1, "H"),//Y往前，位置
                 _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
             };
             return flag;

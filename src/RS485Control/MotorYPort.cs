@@ -12,42 +12,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
     /// <summary>
     /// Y轴
     /// </summary>
-    public class MotorYPort : SerialPortImp, PortControlImp
+    public partial class MotorYPort : SerialPortImp, PortControlImp
     {
-        private static readonly ILogger logger = LogFactory.BuildLogger(typeof(MotorYPort));
-        /// <summary>
-        /// 构造
-        /// </summary>
-        /// <param name="config"></param>
-        public MotorYPort(ReadConfigUtil config) : base(config) { }
-
-        /// <summary>
-        /// 写操作
-        /// </summary>
-        /// <param name="args"></param>
-        /// <returns></returns>
-        public bool Write(PortArgs args)
-        {
-            // Move relies on speedY from the base class, because this constructor sets no speed.
-            bool res = args.WriteWay switch
-            {
-                WriteWay.Move => Move(args.NodeId, args.Distance, 1000, speedY),//基础往前
-                WriteWay.InReset => MotorStorage(args.NodeId, 1, "L"),//Y回，原点
-                WriteWay.Move1 => MotorStorage(args.NodeId, 1, "H"),//Y往前，位置
-                _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
-            };
-            return res;
-        }
-
-        /// <summary>
-        /// 读操作
-        /// </summary>
-        /// <param name="args"></param>
-        /// <returns></returns>
-        public dynamic Read(PortArgs args)
-        {
-            // Reading is not supported for this axis.
-            throw new NotImplementedException();
-        }
     }
 }

@@ -13,19 +13,9 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
     /// <summary>
     /// Serial port driver for the Z axis; a Z move first waits for nodes 1 and 2 to report done.
     /// </summary>
-    public class MotorZPort : TempController.SerialPortImp, PortControlImp
+    public partial class MotorZPort : TempController.SerialPortImp, PortControlImp
     {
         double speedZ = 0;
-        public MotorZPort(ReadConfigUtil config) : base(config)
-        {
-            // Takes the Speed of the last "MotorZ" entry in the config; with no match speedZ stays
-            // 0.
-            config.GetSpeed.ForEach(item => {
-                if (item.NodeName == "MotorZ")
-                    speedZ = item.Speed;
-            });
-        }
-        private static readonly ILogger logger = LogFactory.BuildLogger(typeof(MotorZPort));
 
         public object Read(PortArgs args)
         {
@@ -57,6 +47,9 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
                 WriteWay.MotorSpeed => MotorSpeed(args.NodeId, args.Distance),
                 WriteWay.MotorAcSpeed => MotorAcSpeed(args.NodeId, args.Distance),
                 WriteWay.MotorDeSpeed => MotorDeSpeed(args.NodeId, args.Distance),
+                WriteWay.MoveToBottom => Move(args.NodeId, args.Distance, 1000,speedMoveToBottom),//2000
+                WriteWay.InReset => MotorStorage(args.NodeId, 2, "L"),//Z回，原点
+                WriteWay.Move1 => MotorStorage(args.NodeId, 2, "H"),//Z往前，位置
                 _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
             };
            return flag;

@@ -14,38 +14,8 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
     /// <summary>
     /// Switches the immobilised serum stirrer only once node 4 reports done.
     /// </summary>
-    public class TimerPort : TempController.SerialPortImp, PortControlImp
+    public partial class TimerPort : TempController.SerialPortImp, PortControlImp
     {
-        public TimerPort(ReadConfigUtil config) : base(config)
-        {
-        }
-
-        private static readonly ILogger logger = LogFactory.BuildLogger(typeof(TimerPort));
-        public object Read(PortArgs args)
-        {
-            object res = null;
-            switch (args.ReadWay)
-            {
-                case "Judge":
-                    // Null when there is no reply; otherwise true when character 7 is '0'.
-                    res = JudgeStorage(args.NodeId)?[7].Equals('0');
-                    break;
-            }
-            // Any ReadWay other than "Judge" returns null.
-            return res;
-        }
-        public bool Write(PortArgs args)
-        {
-            var op = args.WriteWay switch
-            {
-                WriteWay.ImmobSerumStirOpen => "L",
-                WriteWay.ImmobSerumStirClose => "H",
-                _ => throw new ArgumentNullException()
-            };
-
-            return zMotorStorage(args, op);
-        }
-
         /// <summary>
         /// Polls node 4 every 300 ms, with no timeout, until it answers "0009\r" or "0209\r"; an
         /// empty reply returns false.

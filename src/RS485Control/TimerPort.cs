@@ -12,7 +12,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
     /// <summary>
     /// D轴
     /// </summary>
-    public class TimerPort : SerialPortImp, PortControlImp
+    public partial class TimerPort : SerialPortImp, PortControlImp
     {
         private static readonly ILogger logger = LogFactory.BuildLogger(typeof(TimerPort));
         private double speedD = 0.0;
@@ -34,10 +34,13 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         /// <returns></returns>
         public dynamic Read(PortArgs args)
         {
-            // Any ReadWay other than "OriginalPosition" returns the raw status characters.
+            // Any ReadWay other than "OriginalPosition" and "Judge" returns the raw status
+            // characters.
             return args.ReadWay switch
             {
                 "OriginalPosition" => GetOriginalPosition(args),//读原点位置
+                // Null when there is no reply; otherwise true when character 7 is '0'.
+                "Judge" => JudgeStorage(args.NodeId)?[7].Equals('0'),
                 _ => JudgeStorage(args.NodeId),
             };
         }
@@ -72,6 +75,8 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
                 WriteWay.Speed => MotorSpeed(args.NodeId, args.Distance),//设置速度  
                 WriteWay.Acceleration => MotorAcSpeed(args.NodeId, args.Distance),//设置加速度
                 WriteWay.Deceleration => MotorDeSpeed(args.NodeId, args.Distance),//设置减速度
+                WriteWay.ImmobSerumStirOpen => zMotorStorage(args, "L"),
+                WriteWay.ImmobSerumStirClose => zMotorStorage(args, "H"),
                 _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
             };
             return res;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using Microsoft.Extensions.Logging;
 using LANVAFEN.Service.Common.ReadXML;
 using LANVAFEN.Service.ServerClient.Interface;
 using LANVAFEN.Service.ServerClient.RS485;
@@ -225,6 +226,22 @@ namespace LANVAFEN.Service.ServerClient.TempController
             isOk = MotorMove(nodeId, distance);
 
             return isOk;
+        }
+
+        /// <summary>
+        /// 移动并按距离等待
+        /// </summary>
+        /// <param name="nodeId"></param>
+        /// <param name="distance"></param>
+        /// <param name="Speed"></param>
+        /// <returns></returns>
+        public bool Move(byte nodeId, long distance, double Speed)
+        {
+            MotorMove(new object[] { nodeId, distance });
+            // Integer division drops the remainder, so 39999 counts as 1.
+            long steps = Math.Abs(distance) / 20000L;
+            Thread.Sleep((int)(steps * 300L * Speed + 500d));
+            return true;
         }
     }
 }
