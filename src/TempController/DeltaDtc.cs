@@ -25,11 +25,11 @@ namespace LANVAFEN.Service.ServerClient.TempController
             // the entry is missing or above 255.
             AddrNum = Convert.ToByte(config.ModBusNodeIDs["Heat"]);
             RetrieveDatas = "";
-            // Setting the read times to now means PV, SV and output reads return 0 until the cache
-            // window first expires.
-            LastReadPVtime = DateTime.Now;
-            LastReadSVtime = DateTime.Now;
-            LastReadOutputTime = DateTime.Now;
+            // The read times start long past, so the first PV, SV and output reads query the
+            // controller.
+            LastReadPVtime = DateTime.MinValue;
+            LastReadSVtime = DateTime.MinValue;
+            LastReadOutputTime = DateTime.MinValue;
             CurrTempPv = 0;
             CurrTempSv = 0;
         }

@@ -54,11 +54,10 @@ namespace LANVAFEN.Service.ServerClient.TempController
             // to 255).
             this.AddrNum = Convert.ToByte(config.ModBusNodeIDs["Heat"]);
             RetrieveDatas = "";
-            // Starting the timestamps at now means the first PV or SV read within 3 s returns 0
-            // instead of querying.
-            LastReadPVtime = DateTime.Now;
-            LastReadSVtime = DateTime.Now;
-            LastReadOutputTime = DateTime.Now;
+            // The timestamps start long past, so the first PV or SV read queries the controller.
+            LastReadPVtime = DateTime.MinValue;
+            LastReadSVtime = DateTime.MinValue;
+            LastReadOutputTime = DateTime.MinValue;
             CurrTempPv = 0;
             CurrTempSv = 0;
         }
