@@ -104,8 +104,8 @@ namespace LANVAFEN.Service.ServerClient.RS485
             lock (SnedLocker)
                 while (true)
                 {
-                    // An exception makes the while loop resend the command, so a fault that keeps
-                    // recurring will keep retrying while holding the lock.
+                    // An exception is logged and gives an empty reply, which callers read the same
+                    // as a timeout, so a port that keeps failing does not hold the lock.
                     try
                     {
                         string strRe = string.Empty;
@@ -141,8 +141,8 @@ namespace LANVAFEN.Service.ServerClient.RS485
                         }
                         return strRe;
                     }
-                    catch (UnauthorizedAccessException ex) { logger?.LogError(ex.ToString()); }
-                    catch (Exception ex) { logger?.LogError(ex.ToString()); }
+                    catch (UnauthorizedAccessException ex) { logger?.LogError(ex.ToString()); return string.Empty; }
+                    catch (Exception ex) { logger?.LogError(ex.ToString()); return string.Empty; }
                 }
         }
 
@@ -189,8 +189,8 @@ namespace LANVAFEN.Service.ServerClient.RS485
                         }
                         return strRe;
                     }
-                    catch (UnauthorizedAccessException ex) { logger?.LogError(ex.ToString()); }
-                    catch (Exception ex) { logger?.LogError(ex.ToString()); }
+                    catch (UnauthorizedAccessException ex) { logger?.LogError(ex.ToString()); return string.Empty; }
+                    catch (Exception ex) { logger?.LogError(ex.ToString()); return string.Empty; }
                 }
         }
     }
