@@ -51,16 +51,17 @@ namespace LANVAFEN.Service.ServerClient.PortControl
 
         /// <summary>
         /// Polls JudgeXYZMove(4) every 300 ms until it reports "0009\r" or "0209\r", and only then
-        /// moves the actuator. An empty reply aborts with false. Any other reply keeps the loop
-        /// running with no limit.
+        /// moves the actuator. An empty reply, or no such reply within MotorWaitTimeout, aborts
+        /// with false.
         /// </summary>
         private bool tMotorStorage(PortArgs args, string op)
         {
             string res = ""; //2024/10/17 添加判断逻辑---Z轴XOY坐标是否处于底部0位置
+            DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
             while (res != "0009\r" && res != "0209\r")
             {
                 var xyz = JudgeXYZMove(4);
-                if (xyz.Equals("")) return false;
+                if (xyz.Equals("") || DateTime.Now > deadline) return false;
                 res = xyz;
                 Thread.Sleep(300);
             }

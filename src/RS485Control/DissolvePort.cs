@@ -99,8 +99,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
                     Thread.Sleep(i < 2 ? 800 : Convert.ToInt32(_config.CoolingPipeWatingTime) * 15000);
                 }
             }
-            MotorGoBackDissolvePort(args.NodeId, 4);
-            return true;
+            return MotorGoBackDissolvePort(args.NodeId, 4);
         }
     }
 }

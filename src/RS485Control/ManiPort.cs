@@ -73,16 +73,17 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
 
         /// <summary>
         /// Waits by polling JudgeXYZMove(3) every 300 ms until the reply is "0009\r" or "0209\r".
-        /// An empty reply returns false, and any other reply keeps the loop polling with no limit.
-        /// Only after that does it switch output 1.
+        /// An empty reply, or no such reply within MotorWaitTimeout, returns false. Only after that
+        /// does it switch output 1.
         /// </summary>
         private bool zMotorStorage(PortArgs args, string op)
         {
             string res = ""; //2024/10/17 添加判断逻辑---Z轴XOY坐标是否处于底部0位置
+            DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
             while (res != "0009\r" && res != "0209\r")
             {
                 var xyz = JudgeXYZMove(3);
-                if (xyz.Equals("")) return false;
+                if (xyz.Equals("") || DateTime.Now > deadline) return false;
                 res = xyz;
                 Thread.Sleep(300);
             }

@@ -62,13 +62,13 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         private bool zmove(PortArgs args)
         {
             string aa = "";
-            // Polls every 300 ms with no timeout, so an axis that never answers with those codes
-            // blocks here.
+            // Polls every 300 ms; both waits together end after MotorWaitTimeout.
+            DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
             while (aa != "0009\r" && aa != "0209\r")
             {
                 string sx = JudgeXYZMove(1);
-                // An empty reply ends the wait and cancels the move by returning false.
-                if (sx.Equals(""))
+                // An empty reply, or the end of the wait, cancels the move by returning false.
+                if (sx.Equals("") || DateTime.Now > deadline)
                     return false;
                 aa = sx;
                 Thread.Sleep(300);
@@ -77,7 +77,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
             while (aa != "0009\r" && aa != "0209\r")
             {
                 string sx = JudgeXYZMove(2);
-                if (sx.Equals(""))
+                if (sx.Equals("") || DateTime.Now > deadline)
                     return false;
                 aa = sx;
                 Thread.Sleep(300);

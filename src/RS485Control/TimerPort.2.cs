@@ -17,16 +17,17 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
     public partial class TimerPort : TempController.SerialPortImp, PortControlImp
     {
         /// <summary>
-        /// Polls node 4 every 300 ms, with no timeout, until it answers "0009\r" or "0209\r"; an
-        /// empty reply returns false.
+        /// Polls node 4 every 300 ms until it answers "0009\r" or "0209\r"; an empty reply, or
+        /// none of those within MotorWaitTimeout, returns false.
         /// </summary>
         private bool zMotorStorage(PortArgs args, string op)
         {
             string aa = "";
+            DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
             while (aa != "0009\r" && aa != "0209\r")
             {
                 string sx = JudgeXYZMove(4);
-                if (sx.Equals(""))
+                if (sx.Equals("") || DateTime.Now > deadline)
                     return false;
                 aa = sx;
                 Thread.Sleep(300);

@@ -24,6 +24,11 @@ namespace LANVAFEN.Service.ServerClient.TempController
         }
 
         /// <summary>
+        /// 等待电机回原点或到位的最长时间(ms)
+        /// </summary>
+        protected int MotorWaitTimeout => _config.MotorWaitTimeout;
+
+        /// <summary>
         /// 发送指令，返回第一行结尾是%\r的指令(成功)
         /// </summary>
         /// <param name="value"></param>
@@ -124,24 +129,25 @@ namespace LANVAFEN.Service.ServerClient.TempController
             var f = SendFormat(command, nodeId);
             logger.LogInformation($"写入返回原点数据，端口：{nodeId}，数据：{command}，写入：{(f ? "成功" : "失败")}");
             if (!f) return f;
-            // Polls with no delay and no timeout. If the drive never reports the input as '0',
-            // this loops forever.
+            // Polls with no delay until the drive reports the input as '0', or gives up with
+            // false after MotorWaitTimeout.
+            DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
             do
             {
                 char[] chars = JudgeStorage(nodeId);
-                if (chars == null || chars.Length < 1)
+                if (chars == null || chars.Length < type)
                 {
                     f = false;
                 }
                 else
                 {
-                    // type is 1-based for the input index. A type of 0, or one beyond the reply
-                    // length, throws IndexOutOfRangeException.
+                    // type is 1-based for the input index. A type of 0 throws
+                    // IndexOutOfRangeException.
                     f = chars[type - 1].Equals('0');
                 }
-            } while (!f);
+            } while (!f && DateTime.Now < deadline);
 
-            // Waits 500 ms after homing completes before the caller moves on.
+            // Waits 500 ms after homing completes or gives up before the caller moves on.
             Thread.Sleep(500);
 
             return f;
@@ -159,19 +165,20 @@ namespace LANVAFEN.Service.ServerClient.TempController
             var f = SendFormat(command, nodeId);
             logger.LogInformation($"写入返回原点数据，端口：{nodeId}，数据：{command}，写入：{(f ? "成功" : "失败")}");
             if (!f) return f;
+            DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
             do
             {
                 char[] chars = JudgeStorage(nodeId);
-                if (chars == null || chars.Length < 1)
+                if (chars == null || chars.Length < type)
                 {
                     f = false;
                 }
                 else
                 {
-                    // type must be between 1 and the number of returned inputs.
+                    // type must be at least 1.
                     f = chars[type - 1].Equals('0');
                 }
-            } while (!f);
+            } while (!f && DateTime.Now < deadline);
 
             Thread.Sleep(500);
 

@@ -28,6 +28,7 @@ namespace LANVAFEN.Service.Common.ReadXML
             SpeedMoveToBottom = (double)root.Element("SpeedMoveToBottom");
             DissolveMoveDistance = (double)root.Element("DissolveMoveDistance");
             CoolingPipeWatingTime = (double)root.Element("CoolingPipeWatingTime");
+            MotorWaitTimeout = (int)root.Element("MotorWaitTimeout");
         }
 
         /// <summary>
@@ -69,5 +70,10 @@ namespace LANVAFEN.Service.Common.ReadXML
         /// 冷却管等待时间，乘以15秒
         /// </summary>
         public double CoolingPipeWatingTime { get; set; }
+
+        /// <summary>
+        /// 等待电机回原点或到位的最长时间(ms)，超时则写入失败
+        /// </summary>
+        public int MotorWaitTimeout { get; set; }
     }
 }
