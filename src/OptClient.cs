@@ -95,10 +95,10 @@ namespace LANVAFEN.Service.ServerClient
             }
             catch (Exception ex)
             {
-                // An unknown name is only logged. _client keeps the previous controller, and the
-                // next Write or Read goes to that device.
+                // An unknown name is logged and thrown on, so no later Write or Read goes to the
+                // previous controller.
                 logger.LogError(ex.ToString());
-                return this;
+                throw;
             }
         }
         #endregion
