@@ -684,9 +684,9 @@ namespace LANVAFEN.Service.ServerClient.TempController
             #endregion
 
             int TempPV = 0x1012;
-            // The raw register value is not divided by 10 here, while WriteOutput multiplies by
-            // 10. A failed read stores -1 in the cache until the window expires.
-            CurrTempOutput = ReadByte(TempPV.ToString("X").PadLeft(4, '0'));
+            // Stored in tenths, as WriteOutput writes it. A failed read stores -0.1 in the cache
+            // until the window expires.
+            CurrTempOutput = ReadByte(TempPV.ToString("X").PadLeft(4, '0')) / 10.00;
 
             return CurrTempOutput;
         }

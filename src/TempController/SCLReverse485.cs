@@ -664,9 +664,8 @@ namespace LANVAFEN.Service.ServerClient.TempController
             {
                 LastReadOutputTime = DateTime.Now;
                 MemAddr = 4114;
-                // Stored raw, not divided by 10, while WriteOutput multiplies by 10. A failed read
-                // caches -1.
-                CurrTempOutput = ReadByte(MemAddr.ToString("X").PadLeft(4, '0'));
+                // Stored in tenths, as WriteOutput writes it. A failed read caches -0.1.
+                CurrTempOutput = ReadByte(MemAddr.ToString("X").PadLeft(4, '0')) / 10d;
             }
             return CurrTempOutput;
         }
