@@ -55,7 +55,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         public dynamic GetOriginalPosition(PortArgs args)
         {
             char[] res = JudgeStorage(args.NodeId);
-            if (res == null || res.Length == 0) return false;
+            if (res == null || res.Length < 4) return false;
             // Uses the fourth status character, unlike MotorTPort, which uses the third.
             return res[3].Equals('0');
         }
@@ -84,7 +84,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         /// <summary>
         /// In Auto mode it shakes back and forth three times by ±2000×DissolveMoveDistance, pausing
         /// 800 ms after each stroke. After the last stroke it waits CoolingPipeWatingTime×15000 ms,
-        /// and only then homes with mode 4.
+        /// and only then homes with mode 4, which gives the result.
         /// </summary>
         private bool MotorGoBackDissolvePortM(PortArgs args)
         {

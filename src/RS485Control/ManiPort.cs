@@ -66,7 +66,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         public bool GetJudge(PortArgs args)
         {
             char[] res = JudgeStorage(args.NodeId);
-            if (res == null) return false;
+            if (res == null || res.Length < 5) return false;
             bool resout = res[4].Equals('0');
             return resout;
         }

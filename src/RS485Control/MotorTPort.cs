@@ -50,9 +50,9 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         public dynamic GetOriginalPosition(PortArgs args)
         {
             char[] res = JudgeStorage(args.NodeId);
-            // A missing or empty status returns false, so callers cannot tell a read failure apart
+            // A missing or short status returns false, so callers cannot tell a read failure apart
             // from "not at origin".
-            if (res == null || res.Length == 0) return false;
+            if (res == null || res.Length < 3) return false;
             return res[2].Equals('0');
         }
 

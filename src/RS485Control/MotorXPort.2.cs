@@ -37,14 +37,14 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         }
 
         /// <summary>
-        /// True when character 6 of the status reply is '0'; an empty or null reply gives false
+        /// True when character 6 of the status reply is '0'; a short or null reply gives false
         /// rather than throwing.
         /// </summary>
         private bool ReadOriginalPosition(byte NodeId)
         {
             char[] res = JudgeStorage(NodeId);
 
-            if (res == null || res.Length == 0)
+            if (res == null || res.Length < 7)
                 return false;
             else
                 return res[6].Equals('0');

@@ -37,13 +37,13 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
 
         /// <summary>
         /// True when character 7 of the status reply is '0', where X reads character 6; null or
-        /// empty gives false.
+        /// short gives false.
         /// </summary>
         private bool ReadOriginalPosition(byte NodeId)
         {
             char[] res = JudgeStorage(NodeId);
            
-            if (res == null || res.Length==0)
+            if (res == null || res.Length < 8)
                 return false;
             else
                 return res[7].Equals('0');

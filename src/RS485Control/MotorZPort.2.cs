@@ -26,12 +26,12 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
             };
         }
         /// <summary>
-        /// True when character 2 of the status reply is '0'; null or empty gives false.
+        /// True when character 2 of the status reply is '0'; null or short gives false.
         /// </summary>
         public object GetOriginalPosition(PortArgs args)
         {
             char[] res = JudgeStorage(args.NodeId);
-            if (res == null || res.Length == 0)
+            if (res == null || res.Length < 3)
                 return false;
             else
                 return res[2].Equals('0');

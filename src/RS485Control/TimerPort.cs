@@ -53,8 +53,8 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         public dynamic GetOriginalPosition(PortArgs args)
         {
             char[] res = JudgeStorage(args.NodeId);
-            // A missing or empty status returns false.
-            if (res == null || res.Length == 0) return false;
+            // A missing or short status returns false.
+            if (res == null || res.Length < 4) return false;
             // The fourth status character being '0' means at origin, the same rule as
             // DissolvePort.
             return res[3].Equals('0');

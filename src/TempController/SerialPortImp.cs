@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Microsoft.Extensions.Logging;
@@ -64,7 +65,7 @@ namespace LANVAFEN.Service.ServerClient.TempController
         {
             // args[0] is the node and args[1] is the distance. For example, (2, 4000) gives
             // "2FL4000\r". At least two arguments are required, or string.Format throws.
-            string command = string.Format("{0}FL{1}\r", args);
+            string command = string.Format(CultureInfo.InvariantCulture, "{0}FL{1}\r", args);
 
             var f = SendFormat(command, args[0]);
             logger.LogInformation($"写入电机移动，端口：{args[0]}，数据：{command}，写入：{(f ? "成功" : "失败")}");
@@ -112,8 +113,8 @@ namespace LANVAFEN.Service.ServerClient.TempController
             if (!Rs485Client.IsValid) return "";
 
             string value = Rs485Client.SendData(command, '\r');
-            // Throws if the reply has no '='.
-            string data = value.Split('=')[1];
+            // A reply with no '=' gives "", as an empty reply does.
+            string data = value.Split('=').ElementAtOrDefault(1) ?? "";
             return data;
         }
 
@@ -191,9 +192,8 @@ namespace LANVAFEN.Service.ServerClient.TempController
         /// <param name="speed"></param>
         protected bool MotorSpeed(byte nodeId, double speed)
         {
-            // A double is formatted with the current culture. A culture that uses a comma decimal
-            // separator puts a comma into the command.
-            string command = $"{nodeId}VE{speed}\r";
+            // The double is formatted with the invariant culture, so the decimal separator is '.'.
+            string command = FormattableString.Invariant($"{nodeId}VE{speed}\r");
 
             return SendFormat(command, nodeId);
         }
@@ -205,7 +205,7 @@ namespace LANVAFEN.Service.ServerClient.TempController
         /// <returns></returns>
         protected bool MotorAcSpeed(byte nodeId, double speed)
         {
-            string command = $"{nodeId}AC{speed}\r";
+            string command = FormattableString.Invariant($"{nodeId}AC{speed}\r");
             return SendFormat(command, nodeId);
         }
 
@@ -215,7 +215,7 @@ namespace LANVAFEN.Service.ServerClient.TempController
         /// <param name="speed"></param>
         protected bool MotorDeSpeed(byte nodeId, double speed)
         {
-            string command = $"{nodeId}DE{speed}\r";
+            string command = FormattableString.Invariant($"{nodeId}DE{speed}\r");
 
             return SendFormat(command, nodeId);
         }
