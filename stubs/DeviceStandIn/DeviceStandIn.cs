@@ -25,6 +25,8 @@ namespace StandIn
         /// <summary>Inputs 1 to 8 at index 0 to 7.</summary>
         public readonly char[] Inputs = "11111111".ToCharArray();
         public string VE, AC, DE;
+        /// <summary>A jammed axis: it takes commands, but never reaches a sensor or reports done.</summary>
+        public bool Stalled;
     }
 
     /// <summary>
@@ -136,6 +138,7 @@ namespace StandIn
                     if (value != 0) Array.Fill(drive.Inputs, '1');
                     break;
                 case "FS" or "SH" when param.Length == 2 && param[0] >= '1' && param[0] <= '8' && param[1] == 'L':
+                    if (drive.Stalled) break;
                     drive.Position = 0;
                     drive.Inputs[param[0] - '1'] = '0';
                     break;
@@ -150,7 +153,7 @@ namespace StandIn
                 case "IS" when param.Length == 0:
                     return $"{node}IS={new string(drive.Inputs.Reverse().ToArray())}\r";
                 case "SC" when param.Length == 0:
-                    return $"{node}SC=0009\r";
+                    return $"{node}SC={(drive.Stalled ? "0001" : "0009")}\r";
                 default:
                     ok = false;
                     break;

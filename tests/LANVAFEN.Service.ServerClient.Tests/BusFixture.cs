@@ -4,6 +4,7 @@ using LANVAFEN.Service.ServerClient;
 using StandIn;
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace LANVAFEN.Service.ServerClient.Tests
@@ -24,13 +25,15 @@ namespace LANVAFEN.Service.ServerClient.Tests
         }
 
         /// <summary>
-        /// The shipped config, with Port set to the stand-in's link and no cooling wait.
+        /// The shipped config, with Port set to the stand-in's link, no cooling wait and a short
+        /// wait for a motor.
         /// </summary>
         public ReadConfigUtil Config()
         {
             var config = new ReadConfigUtil(Path.Combine(AppContext.BaseDirectory, "ServerClientConfig.xml"));
             config.Port = Link;
             config.CoolingPipeWatingTime = 0;
+            config.MotorWaitTimeout = 1000;
             return config;
         }
 
@@ -62,5 +65,15 @@ namespace LANVAFEN.Service.ServerClient.Tests
 
         public static object Read(this OptClient client, string typeName, string readWay = null) =>
             client.Factory(typeName).Read(new PortArgs { TypeName = typeName, ReadWay = readWay });
+
+        /// <summary>
+        /// The result of a call that has to end within 15 s, so that a hang fails the test.
+        /// </summary>
+        public static T Within<T>(Func<T> call)
+        {
+            var task = Task.Run(call);
+            Assert.True(task.Wait(TimeSpan.FromSeconds(15)), "the call did not return");
+            return task.Result;
+        }
     }
 }

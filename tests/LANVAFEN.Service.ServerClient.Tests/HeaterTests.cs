@@ -1,5 +1,6 @@
 using LANVAFEN.Service.Model.Control;
 using LANVAFEN.Service.Model.Dao;
+using LANVAFEN.Service.ServerClient.RS485Control;
 using LANVAFEN.Service.ServerClient.TempController;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,6 +33,16 @@ namespace LANVAFEN.Service.ServerClient.Tests
         {
             Assert.True(_bus.Client().Write("Heat", WriteWay.Disable, -5, Pid));
             Assert.Equal(0xFFCE, _bus.StandIn.Register(0x1001));
+        }
+
+        [Fact]
+        public void Heater_output_reads_back_as_it_was_written()
+        {
+            var heater = new HeatingControl(_bus.Config());
+            _bus.Client();
+
+            Assert.True(heater.WriteOutput(42.5));
+            Assert.Equal(42.5, heater.ReadOutput());
         }
 
         [Fact]
