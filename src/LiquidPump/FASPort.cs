@@ -12,7 +12,7 @@ namespace LANVAFEN.Service.ServerClient.LiquidPump
     /// </summary>
     public class FASPort : SerialPortImp, PortControlImp
     {
-        static readonly Microsoft.Extensions.Logging.ILogger logger = Common.Logging.LogFactory.BuildLogger(typeof(SerialPortImp));
+        static readonly Microsoft.Extensions.Logging.ILogger logger = Common.Logging.LogFactory.BuildLogger(typeof(FASPort));
         public FASPort(ReadConfigUtil config) : base(config)
         {
         }

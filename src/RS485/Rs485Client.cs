@@ -21,7 +21,7 @@ namespace LANVAFEN.Service.ServerClient.RS485
         /// A single lock serialises Open and both SendData overloads, so only one command and its
         /// reply are on the bus at a time.
         /// </summary>
-        private static readonly object SnedLocker = new();
+        private static readonly object SendLocker = new();
 
         /// <summary>
         /// 延迟
@@ -64,7 +64,7 @@ namespace LANVAFEN.Service.ServerClient.RS485
         {
             try
             {
-                lock (SnedLocker)
+                lock (SendLocker)
                 {
                     // Sport must already exist, so InitPort has to run before Open or Close.
                     if (Sport.IsOpen)
@@ -101,7 +101,7 @@ namespace LANVAFEN.Service.ServerClient.RS485
             // When the port is closed the method returns an empty string at once, which callers
             // read the same as a timeout.
             if (Sport.IsOpen.Equals(false)) return string.Empty;
-            lock (SnedLocker)
+            lock (SendLocker)
                 while (true)
                 {
                     // An exception is logged and gives an empty reply, which callers read the same
@@ -155,7 +155,7 @@ namespace LANVAFEN.Service.ServerClient.RS485
         public static string SendData(string cmdStr, string lastStr)
         {
             if (!Sport.IsOpen) return string.Empty;
-            lock (SnedLocker)
+            lock (SendLocker)
                 while (true)
                 {
                     try

@@ -42,7 +42,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         {
             // Each position drives three outputs in a fixed order. Going out sets 1L, 2H, 3L.
             // Going in sets 1L, 3H, 2L. Changing the order changes which line switches first.
-            var json = args.WriteWay switch
+            var steps = args.WriteWay switch
             {
                 WriteWay.OutPosition => new (int, string)[]//出清洗台气体管道
                 {
@@ -61,9 +61,9 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
             bool res = true;
             // Every step runs even when an earlier one fails, and the result is true only if all
             // three succeed.
-            for (int i = 0; i < json.Length; i++)
+            for (int i = 0; i < steps.Length; i++)
             {
-                var res1 = MotorStorage(args.NodeId, json[i].Item1, json[i].Item2);
+                var res1 = MotorStorage(args.NodeId, steps[i].Item1, steps[i].Item2);
                 res &= res1;
             }
             // Waits 5 s after all steps, including when some of them failed.

@@ -37,13 +37,13 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         public bool Write(PortArgs args)
         {
             // OutPosition sets output 3 low and InPosition sets it high.
-            var json = args.WriteWay switch
+            var op = args.WriteWay switch
             {
                 WriteWay.OutPosition => "L",
                 WriteWay.InPosition => "H",
                 _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
             };
-            bool res = MotorStorage(args.NodeId, 3, json);
+            bool res = MotorStorage(args.NodeId, 3, op);
             // The 500 ms settle delay always follows, even when the write failed.
             Thread.Sleep(500);
             return res;

@@ -14,11 +14,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
     /// </summary>
     public class LiquidStirPort : SerialPortImp, PortControlImp
     {
-        /// <summary>
-        /// The logger is built with the MotorYPort type, so this class's log entries appear under
-        /// that name.
-        /// </summary>
-        private static readonly ILogger logger = LogFactory.BuildLogger(typeof(MotorYPort));
+        private static readonly ILogger logger = LogFactory.BuildLogger(typeof(LiquidStirPort));
         /// <summary>
         /// 构造
         /// </summary>

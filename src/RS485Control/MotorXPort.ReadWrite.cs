@@ -40,9 +40,9 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         /// True when character 6 of the status reply is '0'; a short or null reply gives false
         /// rather than throwing.
         /// </summary>
-        private bool ReadOriginalPosition(byte NodeId)
+        private bool ReadOriginalPosition(byte nodeId)
         {
-            char[] res = JudgeStorage(NodeId);
+            char[] res = JudgeStorage(nodeId);
 
             if (res == null || res.Length < 7)
                 return false;

@@ -39,9 +39,9 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         /// True when character 7 of the status reply is '0', where X reads character 6; null or
         /// short gives false.
         /// </summary>
-        private bool ReadOriginalPosition(byte NodeId)
+        private bool ReadOriginalPosition(byte nodeId)
         {
-            char[] res = JudgeStorage(NodeId);
+            char[] res = JudgeStorage(nodeId);
            
             if (res == null || res.Length < 8)
                 return false;

@@ -41,7 +41,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
             long distace = args.Distance;
             bool flag = args.WriteWay switch
             {
-                WriteWay.Move => zmove(args),
+                WriteWay.Move => zMove(args),
                 WriteWay.MotorGoBack => MotorGoBack(args.NodeId, 3),
                 WriteWay.MotorStop => MotorStop(args.NodeId),
                 WriteWay.MotorSpeed => MotorSpeed(args.NodeId, args.Distance),
@@ -59,27 +59,27 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         /// Z moves only after nodes 1 and 2 are polled in turn until each answers "0009\r" or
         /// "0209\r".
         /// </summary>
-        private bool zmove(PortArgs args)
+        private bool zMove(PortArgs args)
         {
-            string aa = "";
+            string res = "";
             // Polls every 300 ms; both waits together end after MotorWaitTimeout.
             DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
-            while (aa != "0009\r" && aa != "0209\r")
+            while (res != "0009\r" && res != "0209\r")
             {
-                string sx = JudgeXYZMove(1);
+                string xyz = JudgeXYZMove(1);
                 // An empty reply, or the end of the wait, cancels the move by returning false.
-                if (sx.Equals("") || DateTime.Now > deadline)
+                if (xyz.Equals("") || DateTime.Now > deadline)
                     return false;
-                aa = sx;
+                res = xyz;
                 Thread.Sleep(300);
             }
-            aa = "";
-            while (aa != "0009\r" && aa != "0209\r")
+            res = "";
+            while (res != "0009\r" && res != "0209\r")
             {
-                string sx = JudgeXYZMove(2);
-                if (sx.Equals("") || DateTime.Now > deadline)
+                string xyz = JudgeXYZMove(2);
+                if (xyz.Equals("") || DateTime.Now > deadline)
                     return false;
-                aa = sx;
+                res = xyz;
                 Thread.Sleep(300);
             }
             // The move starts only after both waits end, with the same 50 constant the Y axis

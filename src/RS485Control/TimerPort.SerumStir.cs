@@ -22,14 +22,14 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         /// </summary>
         private bool zMotorStorage(PortArgs args, string op)
         {
-            string aa = "";
+            string res = "";
             DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
-            while (aa != "0009\r" && aa != "0209\r")
+            while (res != "0009\r" && res != "0209\r")
             {
-                string sx = JudgeXYZMove(4);
-                if (sx.Equals("") || DateTime.Now > deadline)
+                string xyz = JudgeXYZMove(4);
+                if (xyz.Equals("") || DateTime.Now > deadline)
                     return false;
-                aa = sx;
+                res = xyz;
                 Thread.Sleep(300);
             }
             // Output 4 is switched only after the wait ends.

@@ -505,10 +505,10 @@ namespace LANVAFEN.Service.ServerClient.TempController
                 //端口被占用，返回
                 if (Rs485Client.IsValid)
                 {
-                    int TempPV = 0x1001;
-                    string strTempPV = TempPV.ToString("X").PadLeft(4, '0');
+                    int TempSV = 0x1001;
+                    string strTempSV = TempSV.ToString("X").PadLeft(4, '0');
 
-                    string strCmd = string.Format("{0}03{1}0001", AddrNum.ToString("X").PadLeft(2, '0'), strTempPV);
+                    string strCmd = string.Format("{0}03{1}0001", AddrNum.ToString("X").PadLeft(2, '0'), strTempSV);
                     strCmd = strCmd + LRC(strCmd);
                     RetrieveDatas = SendCommand(strCmd);
                     //frame can be 17, 15, or 13 bytes
@@ -683,10 +683,10 @@ namespace LANVAFEN.Service.ServerClient.TempController
             LastReadOutputTime = DateTime.Now;
             #endregion
 
-            int TempPV = 0x1012;
+            int TempOutput = 0x1012;
             // Stored in tenths, as WriteOutput writes it. A failed read stores -0.1 in the cache
             // until the window expires.
-            CurrTempOutput = ReadByte(TempPV.ToString("X").PadLeft(4, '0')) / 10.00;
+            CurrTempOutput = ReadByte(TempOutput.ToString("X").PadLeft(4, '0')) / 10.00;
 
             return CurrTempOutput;
         }
@@ -697,11 +697,11 @@ namespace LANVAFEN.Service.ServerClient.TempController
         /// <returns></returns>
         public bool WriteOutput(double newVal)
         {
-            int TempSV = 0x1012;
+            int TempOutput = 0x1012;
             // Scaled by 10 and truncated. A negative value gives more than 4 hex digits, and it is
             // not trimmed the way it is in WriteSV.
             string value = ((int)(newVal * 10)).ToString("X").PadLeft(4, '0');
-            return writeBytes(TempSV.ToString("X").PadLeft(4, '0'), value);
+            return writeBytes(TempOutput.ToString("X").PadLeft(4, '0'), value);
         }
         #endregion
 
