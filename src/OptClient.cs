@@ -110,8 +110,7 @@ namespace LANVAFEN.Service.ServerClient
         {
             // When TypeName has no configured node ID, the NodeId already on args is kept.
             if (_nodeIDs.TryGetValue(args.TypeName, out var nodeid)) args.NodeId = nodeid;
-            bool res = _client.Write(args);
-            return res;
+            return _client.Write(args);
         }
         /// <summary>
         /// 读操作

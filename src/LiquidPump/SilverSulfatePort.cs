@@ -34,7 +34,7 @@ namespace LANVAFEN.Service.ServerClient.LiquidPump
                 case WriteWay.Enable:
                     return MotorStorage(args.NodeId, 1, "H");
                 case WriteWay.BackToBase:
-                    // This call blocks until the drive reports homing done; it has no timeout.
+                    // This call blocks until the drive reports homing done, or MotorWaitTimeout ends.
                     return MotorGoBackDissolvePort(args.NodeId, 3);
                 case WriteWay.Go:
                     // Distance is passed through unchanged as the FL move amount.

@@ -63,8 +63,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
             // three succeed.
             for (int i = 0; i < steps.Length; i++)
             {
-                var res1 = MotorStorage(args.NodeId, steps[i].Item1, steps[i].Item2);
-                res &= res1;
+                res &= MotorStorage(args.NodeId, steps[i].Item1, steps[i].Item2);
             }
             // Waits 5 s after all steps, including when some of them failed.
             Thread.Sleep(5000);

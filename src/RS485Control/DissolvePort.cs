@@ -67,7 +67,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         /// <returns></returns>
         public bool Write(PortArgs args)
         {
-            bool res = args.WriteWay switch
+            return args.WriteWay switch
             {
                 WriteWay.OutPosition => MotorGoBack(args.NodeId, 3), //返回原点
                 WriteWay.InPosition => MotorGoBackDissolvePortM(args),//进样
@@ -78,7 +78,6 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
                 WriteWay.Deceleration => MotorDeSpeed(args.NodeId, args.Distance),//设置减速度
                 _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
             };
-            return res;
         }
 
         /// <summary>
@@ -92,9 +91,9 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    MotorMove(new object[] { args.NodeId, -2000d * _config.DissolveMoveDistance });
+                    MotorMove(args.NodeId, -2000d * _config.DissolveMoveDistance);
                     Thread.Sleep(800);
-                    MotorMove(new object[] { args.NodeId, 2000d * _config.DissolveMoveDistance });
+                    MotorMove(args.NodeId, 2000d * _config.DissolveMoveDistance);
                     // For example, a CoolingPipeWatingTime of 2 gives a 30000 ms wait.
                     Thread.Sleep(i < 2 ? 800 : Convert.ToInt32(_config.CoolingPipeWatingTime) * 15000);
                 }

@@ -44,9 +44,8 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         {
             // Reserve must hold a PID, and Distance carries the set value. Because of the
             // short-circuit, the set value is written only after the PID write succeeds.
-            PID pid = (args.Reserve as PID);
-            bool res = WritePid(pid.Ratio, pid.Integral, pid.Differential, pid.DifferentialDeafult) && WriteSV(args.Distance);
-            return res;
+            PID pid = args.Reserve as PID;
+            return WritePid(pid.Ratio, pid.Integral, pid.Differential, pid.DifferentialDeafult) && WriteSV(args.Distance);
         }
     }
 }

@@ -67,8 +67,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         {
             char[] res = JudgeStorage(args.NodeId);
             if (res == null || res.Length < 5) return false;
-            bool resout = res[4].Equals('0');
-            return resout;
+            return res[4].Equals('0');
         }
 
         /// <summary>

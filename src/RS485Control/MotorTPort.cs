@@ -63,7 +63,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         /// <returns></returns>
         public bool Write(PortArgs args)
         {
-            bool res = args.WriteWay switch
+            return args.WriteWay switch
             {
                 WriteWay.Move => Move(args.NodeId, args.Distance, 1000, speedT),//往前
                 WriteWay.Move1 => MotorGoBack(args.NodeId, 3),//X出
@@ -73,7 +73,6 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
                 WriteWay.Deceleration => MotorDeSpeed(args.NodeId, args.Distance),//设置减速度
                 _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
             };
-            return res;
         }
     }
 }

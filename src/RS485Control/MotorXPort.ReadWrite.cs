@@ -53,7 +53,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         {
             // An unlisted WriteWay throws instead of returning false, so callers see unsupported
             // operations as exceptions.
-            bool flag = args.WriteWay switch
+            return args.WriteWay switch
             {
                 WriteWay.Move => xMove(args),
                 WriteWay.MotorGoBack => xMotorGoBack(args),
@@ -65,21 +65,18 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
                 WriteWay.Move1 => MotorStorage(args.NodeId, 3, "H"),//X往前，位置
                 _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
             };
-            return flag;
         }
 
         private bool xMove(PortArgs args)
         {
-            bool flag = true;
             // 60 and speedX are passed unchanged to the base Move; the Y and Z axes pass 50 in the
             // same position.
-            flag = flag && Move(args.NodeId, args.Distance, 60, speedX);
-            return flag;
+            return Move(args.NodeId, args.Distance, 60, speedX);
         }
         private bool xMotorGoBack(PortArgs args)
         {
             // 7 is the X axis argument to MotorGoBack; Y uses 8 and Z uses 3.
-            return true && MotorGoBack(args.NodeId, 7);
+            return MotorGoBack(args.NodeId, 7);
         }
     }
 }

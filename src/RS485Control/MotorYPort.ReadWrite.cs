@@ -52,7 +52,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         public bool Write(PortArgs args)
         {
             // An unlisted WriteWay throws ArgumentNullException rather than returning false.
-            bool flag = args.WriteWay switch
+            return args.WriteWay switch
             {
                 WriteWay.Move => yMove(args),
                 WriteWay.MotorGoBack => yMotorGoBack(args),
@@ -64,19 +64,16 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
                 WriteWay.Move1 => MotorStorage(args.NodeId, 1, "H"),//Y往前，位置
                 _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
             };
-            return flag;
         }
         private bool yMove(PortArgs args)
         {
-            bool flag = true;
-            flag = flag && Move(args.NodeId, args.Distance, 50, speedY);
-            return flag;
+            return Move(args.NodeId, args.Distance, 50, speedY);
         }
         private bool yMotorGoBack(PortArgs args)
         {
 
             // 8 is the Y axis argument to MotorGoBack.
-            return true && MotorGoBack(args.NodeId, 8);
+            return MotorGoBack(args.NodeId, 8);
         }
     }
 }

@@ -38,8 +38,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         }
         public bool Write(PortArgs args)
         {
-            long distace = args.Distance;
-            bool flag = args.WriteWay switch
+            return args.WriteWay switch
             {
                 WriteWay.Move => zMove(args),
                 WriteWay.MotorGoBack => MotorGoBack(args.NodeId, 3),
@@ -52,7 +51,6 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
                 WriteWay.Move1 => MotorStorage(args.NodeId, 2, "H"),//Z往前，位置
                 _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
             };
-           return flag;
         }
 
         /// <summary>

@@ -67,7 +67,7 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         /// <returns></returns>
         public bool Write(PortArgs args)
         {
-            bool res = args.WriteWay switch
+            return args.WriteWay switch
             {
                 WriteWay.OutPosition => MotorGoBack(args.NodeId, 3), //返回原点
                 WriteWay.Move => Move(args.NodeId, args.Distance, speedD),//往前
@@ -79,7 +79,6 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
                 WriteWay.ImmobSerumStirClose => zMotorStorage(args, "H"),
                 _ => throw new ArgumentNullException(args.WriteWay.GetEnumDesc()),
             };
-            return res;
         }
     }
 }

@@ -21,9 +21,9 @@ namespace LANVAFEN.Service.ServerClient.TempController
 
         protected DeltaDtc(ReadConfigUtil config)
         {
-            // The node address comes from the "Heat" entry in the config. Convert.ToByte throws if
-            // the entry is missing or above 255.
-            AddrNum = Convert.ToByte(config.ModBusNodeIDs["Heat"]);
+            // The node address comes from the "Heat" entry in the config, and throws if the entry
+            // is missing.
+            AddrNum = config.ModBusNodeIDs["Heat"];
             RetrieveDatas = "";
             // The read times start long past, so the first PV, SV and output reads query the
             // controller.
@@ -588,7 +588,6 @@ namespace LANVAFEN.Service.ServerClient.TempController
         /// <param name="sv"></param>
         public void ReadPVnSV(ref double pv, ref double sv)
         {
-            var tim = DateTime.Now;
             var tim2 = DateTime.Now;
             #region 如果短时间多次查询，存在缓存数据
             // The cache is used only while both PV and SV are fresh. If either is stale, both are

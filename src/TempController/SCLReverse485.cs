@@ -50,9 +50,8 @@ namespace LANVAFEN.Service.ServerClient.TempController
 
         protected SCLReverse485(ReadConfigUtil config)
         {
-            // Throws if the config has no "Heat" node ID or if its value does not fit in a byte (0
-            // to 255).
-            this.AddrNum = Convert.ToByte(config.ModBusNodeIDs["Heat"]);
+            // Throws if the config has no "Heat" node ID.
+            this.AddrNum = config.ModBusNodeIDs["Heat"];
             RetrieveDatas = "";
             // The timestamps start long past, so the first PV or SV read queries the controller.
             LastReadPVtime = DateTime.MinValue;

@@ -229,10 +229,7 @@ namespace LANVAFEN.Service.ServerClient.TempController
         /// <param name="speed">速度</param>
         public bool Move(byte nodeId, long distance, int interval, double speed)
         {
-            bool isOk = false;
-            isOk = MotorMove(nodeId, distance);
-
-            return isOk;
+            return MotorMove(nodeId, distance);
         }
 
         /// <summary>
@@ -244,7 +241,7 @@ namespace LANVAFEN.Service.ServerClient.TempController
         /// <returns></returns>
         public bool Move(byte nodeId, long distance, double Speed)
         {
-            MotorMove(new object[] { nodeId, distance });
+            MotorMove(nodeId, distance);
             // Integer division drops the remainder, so 39999 counts as 1.
             long steps = Math.Abs(distance) / 20000L;
             Thread.Sleep((int)(steps * 300L * Speed + 500d));
