@@ -56,15 +56,8 @@ namespace LANVAFEN.Service.ServerClient.PortControl
         /// </summary>
         private bool tMotorStorage(PortArgs args, string op)
         {
-            string res = ""; //2024/10/17 添加判断逻辑---Z轴XOY坐标是否处于底部0位置
-            DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
-            while (res != "0009\r" && res != "0209\r")
-            {
-                var xyz = JudgeXYZMove(4);
-                if (xyz.Equals("") || DateTime.Now > deadline) return false;
-                res = xyz;
-                Thread.Sleep(300);
-            }
+            //2024/10/17 添加判断逻辑---Z轴XOY坐标是否处于底部0位置
+            if (!WaitXYZMoveDone(4, DateTime.Now.AddMilliseconds(MotorWaitTimeout))) return false;
             // Reserve carries the output index and must convert to an int.
             return MotorStorage(args.NodeId, Convert.ToInt32(args.Reserve), op);
         }

@@ -77,15 +77,8 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         /// </summary>
         private bool zMotorStorage(PortArgs args, string op)
         {
-            string res = ""; //2024/10/17 添加判断逻辑---Z轴XOY坐标是否处于底部0位置
-            DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
-            while (res != "0009\r" && res != "0209\r")
-            {
-                var xyz = JudgeXYZMove(3);
-                if (xyz.Equals("") || DateTime.Now > deadline) return false;
-                res = xyz;
-                Thread.Sleep(300);
-            }
+            //2024/10/17 添加判断逻辑---Z轴XOY坐标是否处于底部0位置
+            if (!WaitXYZMoveDone(3, DateTime.Now.AddMilliseconds(MotorWaitTimeout))) return false;
             return MotorStorage(args.NodeId, 1, op);
         }
     }

@@ -59,27 +59,11 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         /// </summary>
         private bool zMove(PortArgs args)
         {
-            string res = "";
-            // Polls every 300 ms; both waits together end after MotorWaitTimeout.
+            // Both waits together end after MotorWaitTimeout; an empty reply, or the end of the
+            // wait, cancels the move by returning false.
             DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
-            while (res != "0009\r" && res != "0209\r")
-            {
-                string xyz = JudgeXYZMove(1);
-                // An empty reply, or the end of the wait, cancels the move by returning false.
-                if (xyz.Equals("") || DateTime.Now > deadline)
-                    return false;
-                res = xyz;
-                Thread.Sleep(300);
-            }
-            res = "";
-            while (res != "0009\r" && res != "0209\r")
-            {
-                string xyz = JudgeXYZMove(2);
-                if (xyz.Equals("") || DateTime.Now > deadline)
-                    return false;
-                res = xyz;
-                Thread.Sleep(300);
-            }
+            if (!WaitXYZMoveDone(1, deadline) || !WaitXYZMoveDone(2, deadline))
+                return false;
             // The move starts only after both waits end, with the same 50 constant the Y axis
             // uses.
             return Move(args.NodeId, args.Distance, 50, speedZ);

@@ -22,16 +22,8 @@ namespace LANVAFEN.Service.ServerClient.RS485Control
         /// </summary>
         private bool zMotorStorage(PortArgs args, string op)
         {
-            string res = "";
-            DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
-            while (res != "0009\r" && res != "0209\r")
-            {
-                string xyz = JudgeXYZMove(4);
-                if (xyz.Equals("") || DateTime.Now > deadline)
-                    return false;
-                res = xyz;
-                Thread.Sleep(300);
-            }
+            if (!WaitXYZMoveDone(4, DateTime.Now.AddMilliseconds(MotorWaitTimeout)))
+                return false;
             // Output 4 is switched only after the wait ends.
             return MotorStorage(args.NodeId, 4, op);
         }

@@ -118,6 +118,24 @@ namespace LANVAFEN.Service.ServerClient.TempController
             return data;
         }
 
+        /// <summary>
+        /// 等待XYZ电机到位: polls JudgeXYZMove(nodeId) every 300 ms until it answers "0009\r" or
+        /// "0209\r". An empty reply, or none of those by the deadline, gives false.
+        /// </summary>
+        protected bool WaitXYZMoveDone(byte nodeId, DateTime deadline)
+        {
+            string res = "";
+            while (res != "0009\r" && res != "0209\r")
+            {
+                string xyz = JudgeXYZMove(nodeId);
+                if (xyz.Equals("") || DateTime.Now > deadline)
+                    return false;
+                res = xyz;
+                Thread.Sleep(300);
+            }
+            return true;
+        }
+
 
         /// <summary>
         /// 电机返回原点功能
