@@ -148,8 +148,16 @@ namespace LANVAFEN.Service.ServerClient.TempController
             var f = SendFormat(command, nodeId);
             logger.LogInformation($"写入返回原点数据，端口：{nodeId}，数据：{command}，写入：{(f ? "成功" : "失败")}");
             if (!f) return f;
-            // Polls with no delay until the drive reports the input as '0', or gives up with
-            // false after MotorWaitTimeout.
+            return WaitHomed(nodeId, type);
+        }
+
+        /// <summary>
+        /// Polls with no delay until the drive reports input type as '0', or gives up with false
+        /// after MotorWaitTimeout.
+        /// </summary>
+        private bool WaitHomed(byte nodeId, int type)
+        {
+            bool f;
             DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
             do
             {
@@ -184,24 +192,7 @@ namespace LANVAFEN.Service.ServerClient.TempController
             var f = SendFormat(command, nodeId);
             logger.LogInformation($"写入返回原点数据，端口：{nodeId}，数据：{command}，写入：{(f ? "成功" : "失败")}");
             if (!f) return f;
-            DateTime deadline = DateTime.Now.AddMilliseconds(MotorWaitTimeout);
-            do
-            {
-                char[] chars = JudgeStorage(nodeId);
-                if (chars == null || chars.Length < type)
-                {
-                    f = false;
-                }
-                else
-                {
-                    // type must be at least 1.
-                    f = chars[type - 1].Equals('0');
-                }
-            } while (!f && DateTime.Now < deadline);
-
-            Thread.Sleep(500);
-
-            return f;
+            return WaitHomed(nodeId, type);
         }
 
         /// <summary>
